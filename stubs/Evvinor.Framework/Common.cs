@@ -1,0 +1,185 @@
+// Stand-in for the host's Evvinor.Common and Evvinor.MVVM assemblies: media information read
+// from the file system (no codec probing), the view model base and the relay command.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Windows.Controls;
+using System.Windows.Input;
+using Evvinor.Common.Metadata;
+
+namespace Evvinor.Common.Metadata
+{
+	public class MediaInfoException : Exception
+	{
+		public enum ErrorCause
+		{
+			FileNotFound,
+			UnsupportedCodecINFile
+		}
+
+		public MediaInfoException(ErrorCause cause, string message)
+			: base(message)
+		{
+			this.Cause = cause;
+		}
+
+		public ErrorCause Cause { get; private set; }
+	}
+}
+
+namespace Evvinor.Common.Multimedia
+{
+	/// <summary>
+	/// What the file system tells of a media file; codec values are not probed and stay blank.
+	/// </summary>
+	public class EvvinorMediaInfo
+	{
+		public EvvinorMediaInfo(string filePath)
+		{
+			var info = new FileInfo(filePath);
+			if (!info.Exists)
+			{
+				throw new MediaInfoException(MediaInfoException.ErrorCause.FileNotFound, filePath);
+			}
+
+			this.FilePath = info.FullName;
+			this.FileSize = info.Length;
+			this.DateCreated = info.CreationTime;
+			this.DateModified = info.LastWriteTime;
+		}
+
+		public string FilePath { get; private set; }
+
+		public long FileSize { get; private set; }
+
+		public DateTime DateCreated { get; private set; }
+
+		public DateTime DateModified { get; private set; }
+	}
+
+	public class VideoInfo
+	{
+		public VideoInfo(string filePath)
+		{
+			this.FilePath = filePath;
+		}
+
+		public string FilePath { get; private set; }
+
+		public string AudioCodec { get; set; }
+	}
+
+	public class MediaFileInfo
+	{
+		/// <summary>
+		/// Codecs are not probed: the audio codec is left blank.
+		/// </summary>
+		public void GetVideoInfo(ref VideoInfo videoInfo)
+		{
+			videoInfo.AudioCodec = string.Empty;
+		}
+	}
+}
+
+namespace Evvinor.MVVM
+{
+	public class ViewModelBase : INotifyPropertyChanged
+	{
+		public event PropertyChangedEventHandler PropertyChanged;
+
+		protected void OnPropertyChanged(string propertyName)
+		{
+			var handler = this.PropertyChanged;
+			if (handler != null)
+			{
+				handler(this, new PropertyChangedEventArgs(propertyName));
+			}
+		}
+	}
+
+	public class RelayCommand : ICommand
+	{
+		private readonly Action<object> execute;
+		private readonly Predicate<object> canExecute;
+
+		public RelayCommand(Action<object> execute, Predicate<object> canExecute)
+		{
+			this.execute = execute;
+			this.canExecute = canExecute;
+		}
+
+		public event EventHandler CanExecuteChanged
+		{
+			add { CommandManager.RequerySuggested += value; }
+			remove { CommandManager.RequerySuggested -= value; }
+		}
+
+		public bool CanExecute(object parameter)
+		{
+			return this.canExecute == null || this.canExecute(parameter);
+		}
+
+		public void Execute(object parameter)
+		{
+			this.execute(parameter);
+		}
+	}
+
+	/// <summary>
+	/// Keeps a view model's SelectedItems on the selection of the list it is attached to.
+	/// </summary>
+	public static class ListBoxAttatch
+	{
+		private static readonly Dictionary<object, ListBox> controllers = new Dictionary<object, ListBox>();
+
+		public static readonly System.Windows.DependencyProperty IsSelectionSyncedProperty =
+			System.Windows.DependencyProperty.RegisterAttached("IsSelectionSynced", typeof(bool), typeof(ListBoxAttatch),
+				new System.Windows.PropertyMetadata(false, OnIsSelectionSyncedChanged));
+
+		public static bool GetIsSelectionSynced(System.Windows.DependencyObject list)
+		{
+			return (bool)list.GetValue(IsSelectionSyncedProperty);
+		}
+
+		public static void SetIsSelectionSynced(System.Windows.DependencyObject list, bool value)
+		{
+			list.SetValue(IsSelectionSyncedProperty, value);
+		}
+
+		private static void OnIsSelectionSyncedChanged(System.Windows.DependencyObject o, System.Windows.DependencyPropertyChangedEventArgs e)
+		{
+			var list = o as ListBox;
+			if (list != null && (bool)e.NewValue)
+			{
+				list.DataContextChanged += (s, args) => Attach(list);
+				Attach(list);
+			}
+		}
+
+		private static void Attach(ListBox list)
+		{
+			var vm = list.DataContext as Evvinor.Plugin.ContentsManagerLib.ContentsManagerBaseVM;
+			if (vm != null)
+			{
+				controllers[vm] = list;
+				vm.SelectedItems = list.SelectedItems;
+			}
+		}
+
+		public static void RemoveListBoxController(object viewModel)
+		{
+			ListBox list;
+			if (viewModel != null && controllers.TryGetValue(viewModel, out list))
+			{
+				controllers.Remove(viewModel);
+				var vm = viewModel as Evvinor.Plugin.ContentsManagerLib.ContentsManagerBaseVM;
+				if (vm != null && vm.SelectedItems == list.SelectedItems)
+				{
+					vm.SelectedItems = new ArrayList();
+				}
+			}
+		}
+	}
+}
