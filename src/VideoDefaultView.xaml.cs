@@ -7,16 +7,10 @@ using Evvinor.Interface.Multimedia.MediaPlay;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Effects;
 using System.Windows.Resources;
-using Evvinor.UI.Zoom;
-using Evvinor.UI.Helper;
 using Evvinor.UI;
 using Evvinor.UI.Controls;
-using Evvinor.UI.Behaviors;
-using Evvinor.Common.Util.Logging;
 using Evvinor.Common.Multimedia;
-using Evvinor.Plugin.VideoManager.Helper;
 using Evvinor.Interface.Multimedia;
-using Evvinor.Common.Util;
 
 namespace Evvinor.Plugin
 {

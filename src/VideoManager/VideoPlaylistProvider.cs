@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Windows.Media.Imaging;
-using Evvinor.Common.Util.Logging;
 using System.IO;
 using System.Windows;
 using Evvinor.Interface.Multimedia.MediaPlay;

@@ -9,7 +9,6 @@ using Evvinor.Interface.Framework;
 using Evvinor.Interface.Multimedia;
 using Evvinor.Interface.Database;
 using Evvinor.MVVM;
-using Evvinor.Interface.Setting;
 
 
 namespace Evvinor.Plugin.VideoManager.Popup

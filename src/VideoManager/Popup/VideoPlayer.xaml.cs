@@ -4,13 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Effects;
 using Evvinor.UI.Dialogs;
 using Evvinor.Plugin.VideoManager.Popup;
-using Evvinor.UI.Helper;
-using Evvinor.Plugin.VideoManager.Helper;
-using Evvinor.Common.Util.Logging;
-using Evvinor.Common.Multimedia.Playlist;
 using Evvinor.MVVM;
-using Evvinor.UI.Zoom;
-using Evvinor.Common.Util;
 
 namespace Evvinor.Plugin.VideoManager.Popup
 {

@@ -3,7 +3,6 @@ using Evvinor.MVVM;
 using GongSolutions.Wpf.DragDrop;
 using System.Windows;
 using Evvinor.Plugin.VideoManager;
-using Evvinor.Plugin.VideoManager.Logic;
 
 namespace Evvinor.Plugin.VideoManager.Popup
 {
