@@ -227,11 +227,12 @@ namespace Evvinor.Host
 	/// </summary>
 	public class MainMenu : IMainMenu
 	{
-		private Menu menu;
+		// Held as object, so the host can be made where WPF is missing (the tests under Mono).
+		private object menu;
 
 		public Menu Menu
 		{
-			get { return this.menu ?? (this.menu = new Menu()); }
+			get { return (Menu)(this.menu ?? (this.menu = new Menu())); }
 		}
 
 		private MenuItem GetTopMenu(string menuName, bool create)

@@ -231,7 +231,7 @@ namespace Evvinor.Plugin.VideoManager.Popup
         /// </summary>
         public void CancelCommand_Execute(object sender)
         {
-            VideoConverterPopup view = sender as VideoConverterPopup;
+            UI.Dialogs.IPopupFrame view = sender as UI.Dialogs.IPopupFrame;
             if (view != null)
             {
                 view.Close();
