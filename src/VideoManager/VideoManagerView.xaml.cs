@@ -410,6 +410,10 @@ namespace Evvinor.Plugin.VideoManager
 		{
 			AddEventHandler();
 
+			VideoManagerVM vmvm = this.DataContext as VideoManagerVM;
+			if (vmvm != null)
+				vmvm.VideoManagerViewLoadedCommand.Execute(null);
+
 			ui_OverLayListView.UpdatePartView();
 		}
 
@@ -635,7 +639,7 @@ namespace Evvinor.Plugin.VideoManager
 				Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Add("Res.MNU_Resolution");
 				Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Add("Res.MNU_ShootingDate");
 				Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Add("Res.MNU_EditDate");
-				Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Add("Res.MNU_FileSize");
+				Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Add("Res.MNU_PodcastFileSize");
 				Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Add("Res.MNU_Rating");
 			}
 
@@ -654,7 +658,7 @@ namespace Evvinor.Plugin.VideoManager
 					Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Add("Res.MNU_Resolution");
 					Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Add("Res.MNU_ShootingDate");
 					Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Add("Res.MNU_EditDate");
-					Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Add("Res.MNU_FileSize");
+					Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Add("Res.MNU_PodcastFileSize");
 					Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Add("Res.MNU_Rating");
 				}
 
