@@ -894,6 +894,8 @@ namespace Evvinor.Plugin.VideoManager
 			this.InitMainMenuCommand();
 
 			this.ResetPlayState();
+
+			this.InitializePlayList();
 		}
 
 		public override void InitMainMenuCommand()

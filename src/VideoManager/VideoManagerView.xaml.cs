@@ -384,6 +384,7 @@ namespace Evvinor.Plugin.VideoManager
 			ui_lsvVideoList.SelectionChanged += new SelectionChangedEventHandler(ui_lsvVideoList_SelectionChanged);
 			ui_lsvVideoList.SortChangedEvent += new SortableListView.SortChanged(ui_lsvVideoList_SortChangedEvent);
 			ui_lsvVideoList.IsEnabledChanged += new DependencyPropertyChangedEventHandler(ui_lsvVideoList_IsEnabledChanged);
+			ui_lsvVideoList.MouseDoubleClick += new MouseButtonEventHandler(ui_lsvVideoList_MouseDoubleClick);
 
 			if (view != null)
 			{
@@ -399,6 +400,7 @@ namespace Evvinor.Plugin.VideoManager
 			ui_lsvVideoList.SelectionChanged -= new SelectionChangedEventHandler(ui_lsvVideoList_SelectionChanged);
 			ui_lsvVideoList.SortChangedEvent -= new SortableListView.SortChanged(ui_lsvVideoList_SortChangedEvent);
 			ui_lsvVideoList.IsEnabledChanged -= new DependencyPropertyChangedEventHandler(ui_lsvVideoList_IsEnabledChanged);
+			ui_lsvVideoList.MouseDoubleClick -= new MouseButtonEventHandler(ui_lsvVideoList_MouseDoubleClick);
 
 			if (view != null)
 			{
@@ -1487,6 +1489,27 @@ namespace Evvinor.Plugin.VideoManager
 					ui_lsvVideoList.Focus();
 				}
 			}
+		}
+
+		private void ui_lsvVideoList_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+		{
+			VideoManagerVM vmvm = this.DataContext as VideoManagerVM;
+			if (vmvm != null)
+				vmvm.DoubleClickPlayCommand.Execute(e);
+		}
+
+		private void UserControl_PreviewKeyDown(object sender, KeyEventArgs e)
+		{
+			VideoManagerVM vmvm = this.DataContext as VideoManagerVM;
+			if (vmvm != null)
+				vmvm.PreViewShortKeyCommand.Execute(e);
+		}
+
+		private void VideoManagerContextMenu_Opened(object sender, RoutedEventArgs e)
+		{
+			VideoManagerVM vmvm = this.DataContext as VideoManagerVM;
+			if (vmvm != null)
+				vmvm.ContextMenuOpeningCommand.Execute(sender);
 		}
 
 		private void ui_lsvVideoList_PreviewKeyDown(object sender, KeyEventArgs e)

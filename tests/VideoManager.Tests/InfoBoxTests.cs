@@ -1,4 +1,6 @@
+using Evvinor.Host;
 using Evvinor.Plugin.VideoManager;
+using Evvinor.Plugin.VideoManager.Popup;
 using Xunit;
 
 namespace VideoManager.Tests
@@ -20,6 +22,30 @@ namespace VideoManager.Tests
 				Assert.Equal(".mp4, .avi", vm.FileType);
 				Assert.Equal("3 MB", vm.FileSize);
 				Assert.Equal("01:02:05", vm.PlayTime);
+			}
+		}
+	
+		[Fact]
+		public void PropertiesOfOneVideoShowItsValues()
+		{
+			using (var rows = new Rows())
+			{
+				var row = rows.Add(System.IO.Path.Combine(rows.Folder, "beach.mp4"), 1536, 3725L);
+				row["Width"] = 1280;
+				row["Height"] = 720;
+				var blank = rows.Add(System.IO.Path.Combine(rows.Folder, "clip.avi"), 100, null);
+				var host = new PluginHost();
+
+				var vm = new InfoBoxSingleVM(host, host.VideoDB, row, null);
+
+				Assert.Equal("beach", vm.FileName);
+				Assert.Equal(rows.Folder, vm.FilePath);
+				Assert.Equal(".mp4", vm.FileExtention);
+				Assert.Equal("MP4 video", vm.MediaType);
+				Assert.Equal("1.5 KB", vm.FileSize);
+				Assert.Equal("1280 X 720", vm.VideoSize);
+				Assert.Equal("01:02:05", vm.PlayLength);
+				Assert.Equal("0", new InfoBoxSingleVM(host, host.VideoDB, blank, null).PlayLength);
 			}
 		}
 	}
