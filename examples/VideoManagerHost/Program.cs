@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Evvinor.Host;
 using Evvinor.Interface.Framework;
+using GongSolutions.Wpf.DragDrop;
 
 namespace VideoManagerHost
 {
@@ -48,12 +49,33 @@ namespace VideoManagerHost
 					: (selected.IsSmartPlaylist ? plugin.PluginMainVM.AutoPlaylistContextMenu : plugin.PluginMainVM.UserPlaylistContextMenu);
 			};
 
+			// Files dropped on the view are added; files dropped on a playlist go into it.
+			plugin.MainView.AllowDrop = true;
+			plugin.MainView.Drop += (s, e) => plugin.Drop(new DropInfo(e.Data));
+			playlists.AllowDrop = true;
+			playlists.Drop += (s, e) =>
+			{
+				var item = ItemsControl.ContainerFromElement(playlists, (DependencyObject)e.OriginalSource) as ListBoxItem;
+				if (item != null)
+				{
+					plugin.OnDrop(new DropInfo(e.Data), (IPluginPlaylist)item.Content);
+				}
+			};
+
 			var side = new DockPanel { Width = 180 };
 			DockPanel.SetDock(library, Dock.Top);
 			side.Children.Add(library);
 			side.Children.Add(playlists);
 
 			var menu = ((MainMenu)host.MainMenu).Menu;
+			var devices = new MenuItem { Header = "Device" };
+			var television = new MenuItem { Header = "TV" };
+			var none = new MenuItem { Header = "None" };
+			television.Click += (s, e) => ((AllShareCenter)host.AllShareCenter).CurrentSelectedDevice = new AllShareDevice { ModelName = "TV" };
+			none.Click += (s, e) => ((AllShareCenter)host.AllShareCenter).CurrentSelectedDevice = null;
+			devices.Items.Add(television);
+			devices.Items.Add(none);
+			menu.Items.Add(devices);
 			var root = new DockPanel();
 			DockPanel.SetDock(menu, Dock.Top);
 			DockPanel.SetDock(side, Dock.Left);

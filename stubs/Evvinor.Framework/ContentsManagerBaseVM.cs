@@ -55,6 +55,8 @@ namespace Evvinor.Plugin.ContentsManagerLib
 			{
 				plugin.PluginHost.AllShareCenter.CurrentSelectionChanged += this.AllShareCenter_CurrentSelectionChanged;
 			}
+
+			plugin.PluginHost.TaskCompleted += this.TaskProvider_Completed;
 		}
 
 		#region Properties
@@ -537,8 +539,12 @@ namespace Evvinor.Plugin.ContentsManagerLib
 		{
 		}
 
+		/// <summary>
+		/// A completed task ends a pending automated test action with success.
+		/// </summary>
 		public virtual void TaskProvider_Completed(ITaskProvider obj)
 		{
+			this.EndBatTest(new ActionResponse());
 		}
 
 		public virtual void TaskProvider_Aborted(ITaskProvider obj)
@@ -551,6 +557,8 @@ namespace Evvinor.Plugin.ContentsManagerLib
 			{
 				this.Plugin.PluginHost.AllShareCenter.CurrentSelectionChanged -= this.AllShareCenter_CurrentSelectionChanged;
 			}
+
+			this.Plugin.PluginHost.TaskCompleted -= this.TaskProvider_Completed;
 
 			this.SelectedItems = new ArrayList();
 			this.selectedItem = null;
@@ -863,13 +871,14 @@ namespace Evvinor.Plugin.ContentsManagerLib
 				return;
 			}
 
+			var wasSelected = this.SelectedPlaylist == playlist;
 			this.MyContentsDB.DeletePlaylist(playlist.Name, this.MyContentsType);
 			if (this.PlaylistFramework != null)
 			{
 				this.PlaylistFramework.PlaylistList.Remove(playlist);
 			}
 
-			if (this.SelectedPlaylist == playlist)
+			if (wasSelected)
 			{
 				this.OnPluginTreeItemSelected(true);
 			}

@@ -22,7 +22,6 @@ namespace Evvinor.Host
 		public PluginHost()
 		{
 			this.FileFormatManager = new FileFormatManager();
-			this.Player = new PlayerControl(this.FileFormatManager);
 			this.AllShareCenter = new AllShareCenter();
 			this.CRMManager = new CRMManager();
 			this.CommonDialog = new CommonDialog(this.FileFormatManager);
@@ -30,11 +29,21 @@ namespace Evvinor.Host
 			this.EnvironVar = new EnvironVar();
 			this.MainMenu = new MainMenu();
 			this.PluginTree = new PluginTree();
+			this.Player = new PlayerControl(this.FileFormatManager, this.PluginTree);
 			this.VideoDB = new VideoDB();
 			this.PhotoDB = new VideoDB();
 			this.DeviceTransfer = new DeviceTransfer();
 			this.VideoEncoder = new VideoEncoder();
+			this.VideoEncoder.Completed += (task) =>
+			{
+				if (this.TaskCompleted != null)
+				{
+					this.TaskCompleted(task);
+				}
+			};
 		}
+
+		public event Action<ITaskProvider> TaskCompleted;
 
 		public IPlayerControl Player { get; private set; }
 
@@ -71,15 +80,18 @@ namespace Evvinor.Host
 	}
 
 	/// <summary>
-	/// Keeps the player's source, state, volume, mute and position; nothing is rendered.
+	/// Keeps the player's source, state, volume, mute and position; nothing is rendered. What it
+	/// plays belongs to the plug-in shown in the host's tree.
 	/// </summary>
 	public class PlayerControl : IPlayerControl, IMediaPlayControl
 	{
 		private readonly IFileFormatManager fileFormatManager;
+		private readonly IPluginTree pluginTree;
 
-		public PlayerControl(IFileFormatManager fileFormatManager)
+		public PlayerControl(IFileFormatManager fileFormatManager, IPluginTree pluginTree)
 		{
 			this.fileFormatManager = fileFormatManager;
+			this.pluginTree = pluginTree;
 			this.Volume = 1.0;
 		}
 
@@ -150,6 +162,7 @@ namespace Evvinor.Host
 				return;
 			}
 
+			this.OwnerPlugin = this.pluginTree.CurrentPlugin;
 			this.CurrentPlayState = PlayStates.Play;
 			if (this.Played != null)
 			{
@@ -479,10 +492,13 @@ namespace Evvinor.Host
 	}
 
 	/// <summary>
-	/// Keeps the files it was given with their parameters; nothing is transcoded.
+	/// Keeps the files it was given with their parameters; nothing is transcoded, so a started
+	/// encoding completes at once.
 	/// </summary>
-	public class VideoEncoder : IVideoEncoder
+	public class VideoEncoder : IVideoEncoder, ITaskProvider
 	{
+		public event Action<ITaskProvider> Completed;
+
 		public VideoEncoder()
 		{
 			this.Jobs = new List<KeyValuePair<string, VideoEncodingInfo>>();
@@ -502,6 +518,10 @@ namespace Evvinor.Host
 		public void StartEncodingMedia()
 		{
 			this.IsStarted = true;
+			if (this.Completed != null)
+			{
+				this.Completed(this);
+			}
 		}
 	}
 }

@@ -61,6 +61,11 @@ namespace Evvinor.Interface.Framework
 
 		IDeviceTransfer DeviceTransfer { get; }
 
+		/// <summary>
+		/// Raised when a task of the host, such as an encoding, has completed.
+		/// </summary>
+		event Action<ITaskProvider> TaskCompleted;
+
 		object GetMediaEncodeManagerByEncodingParam(VideoRequestParameter encodingParam);
 	}
 
