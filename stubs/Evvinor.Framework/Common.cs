@@ -46,17 +46,11 @@ namespace Evvinor.Common.Multimedia
 
 			this.FilePath = info.FullName;
 			this.FileSize = info.Length;
-			this.DateCreated = info.CreationTime;
-			this.DateModified = info.LastWriteTime;
 		}
 
 		public string FilePath { get; private set; }
 
 		public long FileSize { get; private set; }
-
-		public DateTime DateCreated { get; private set; }
-
-		public DateTime DateModified { get; private set; }
 	}
 
 	public class VideoInfo
