@@ -702,6 +702,12 @@ namespace Evvinor.Plugin.ContentsManagerLib
 		/// </summary>
 		public void AddMediaItems(IEnumerable<string> paths, bool notify, string logFilePath = null, ActionResponse response = null)
 		{
+			if (!this.Plugin.Dispatcher.CheckAccess())
+			{
+				this.Plugin.Dispatcher.Invoke(new Action(() => this.AddMediaItems(paths, notify, logFilePath, response)));
+				return;
+			}
+
 			response = response ?? new ActionResponse();
 			var extensions = new HashSet<string>(this.Plugin.PluginHost.FileFormatManager.GetExtensions(EMediaType.Video | EMediaType.OtherVideoFiles), StringComparer.OrdinalIgnoreCase);
 			var found = 0;
@@ -756,6 +762,12 @@ namespace Evvinor.Plugin.ContentsManagerLib
 
 		private void DeleteItems(List<string> filePaths, ActionResponse response)
 		{
+			if (!this.Plugin.Dispatcher.CheckAccess())
+			{
+				this.Plugin.Dispatcher.Invoke(new Action(() => this.DeleteItems(filePaths, response)));
+				return;
+			}
+
 			response.Parameter.ErrorCode = filePaths.Count > 0 ? BATErrorCode.SUCCESS : BATErrorCode.FILE_NOT_FOUND;
 			this.DeleteItemsWorker(filePaths);
 			this.DeleteItemsWorkerThreadCompleted(response);
@@ -842,6 +854,11 @@ namespace Evvinor.Plugin.ContentsManagerLib
 		/// </summary>
 		public IPluginPlaylist AddPlaylist(string name)
 		{
+			if (!this.Plugin.Dispatcher.CheckAccess())
+			{
+				return (IPluginPlaylist)this.Plugin.Dispatcher.Invoke(new Func<IPluginPlaylist>(() => this.AddPlaylist(name)));
+			}
+
 			name = this.GetUniquePlaylistName(string.IsNullOrEmpty(name) ? "Playlist" : name);
 			this.MyContentsDB.AddPlaylist(name, this.MyContentsType, false, null);
 			var playlist = new PluginPlaylist(name, false);
@@ -916,6 +933,12 @@ namespace Evvinor.Plugin.ContentsManagerLib
 		/// </summary>
 		public void AddToPlaylist(IPluginPlaylist playlist, IEnumerable<string> files)
 		{
+			if (!this.Plugin.Dispatcher.CheckAccess())
+			{
+				this.Plugin.Dispatcher.Invoke(new Action(() => this.AddToPlaylist(playlist, files)));
+				return;
+			}
+
 			if (playlist == null || playlist.IsSmartPlaylist)
 			{
 				return;
