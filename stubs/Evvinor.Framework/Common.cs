@@ -32,7 +32,7 @@ namespace Evvinor.Common.Metadata
 namespace Evvinor.Common.Multimedia
 {
 	/// <summary>
-	/// What the file system tells of a media file; codec values are not probed and stay blank.
+	/// A media file as the file system tells of it: a missing file cannot be read.
 	/// </summary>
 	public class EvvinorMediaInfo
 	{
@@ -43,24 +43,14 @@ namespace Evvinor.Common.Multimedia
 			{
 				throw new MediaInfoException(MediaInfoException.ErrorCause.FileNotFound, filePath);
 			}
-
-			this.FilePath = info.FullName;
-			this.FileSize = info.Length;
 		}
-
-		public string FilePath { get; private set; }
-
-		public long FileSize { get; private set; }
 	}
 
 	public class VideoInfo
 	{
 		public VideoInfo(string filePath)
 		{
-			this.FilePath = filePath;
 		}
-
-		public string FilePath { get; private set; }
 
 		public string AudioCodec { get; set; }
 	}

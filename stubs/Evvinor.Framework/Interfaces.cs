@@ -18,8 +18,6 @@ namespace Evvinor.Interface.Framework
 	{
 		IPluginHost PluginHost { get; set; }
 
-		string PluginName { get; set; }
-
 		string BatActionID { get; set; }
 
 		BATTestAction BatAction { get; set; }
@@ -437,7 +435,6 @@ namespace Evvinor.Interface.Multimedia
 			this.Compare = compare;
 			this.IsNot = isNot;
 			this.Value = value;
-			this.Value2 = value2;
 		}
 
 		public SmartPlayCondition Condition { get; private set; }
@@ -447,8 +444,6 @@ namespace Evvinor.Interface.Multimedia
 		public bool IsNot { get; private set; }
 
 		public string Value { get; private set; }
-
-		public string Value2 { get; private set; }
 	}
 
 	public class SmartPlaylistProperty
@@ -496,11 +491,8 @@ namespace Evvinor.Interface.Multimedia
 	{
 		public VideoEncodingInfo(Evvinor.Common.Multimedia.EvvinorMediaInfo mediaInfo, VideoRequestParameter videoRequestParameter)
 		{
-			this.MediaInfo = mediaInfo;
 			this.VideoRequestParameter = videoRequestParameter;
 		}
-
-		public Evvinor.Common.Multimedia.EvvinorMediaInfo MediaInfo { get; private set; }
 
 		public VideoRequestParameter VideoRequestParameter { get; private set; }
 	}

@@ -17,8 +17,7 @@ namespace Evvinor.UI.Controls
 {
 	public enum SortKind
 	{
-		First,
-		Second
+		First
 	}
 
 	public class SortableGridViewColumn : GridViewColumn
