@@ -15,7 +15,7 @@ namespace Evvinor.Plugin.VideoManager.Converters
         {
             if (values == null || values.Length != 2)
             {
-                return 100;
+                return 100.0;
             }
 
             if (values[0] is double && values[1] is double)
@@ -55,19 +55,19 @@ namespace Evvinor.Plugin.VideoManager.Converters
 
                     if (Unitwidth > 256)
                     {
-                        return 256;
+                        return 256.0;
                     }
 
                     return Unitwidth;
                 }
                 catch
                 {
-                    return 100;
+                    return 100.0;
                 }
 
             }
 
-            return 100;
+            return 100.0;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
