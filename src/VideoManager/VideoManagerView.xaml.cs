@@ -506,6 +506,10 @@ namespace Evvinor.Plugin.VideoManager
 		private void OnApplyGroupingStyle(object sender, RoutedEventArgs e)
 		{
 			ChangeListType(ui_lsvVideoList.CurrentViewType);
+
+			VideoManagerVM vmvm = this.DataContext as VideoManagerVM;
+			if (vmvm != null)
+				vmvm.ApplyGroupingStyleCommand.Execute(null);
 		}
 
 		void DefaultView_ListChanged(object sender, System.ComponentModel.ListChangedEventArgs e)
@@ -1204,8 +1208,8 @@ namespace Evvinor.Plugin.VideoManager
 			if (slider != null)
 			{
 				// The slider snaps to its centre when released within 8% of it. Example: Minimum
-				// 0.5 and Maximum 1.5 give a centre of 1 and a margin of 0.08, so values strictly
-				// between 0.92 and 1.08 become 1.
+				// 120 and Maximum 255 give a centre of 187.5 and a margin of 15, so values strictly
+				// between 172.5 and 202.5 become 187.5.
 				centerValue = (slider.Minimum + slider.Maximum) / 2;
 				pointGuideValue = centerValue * 0.08;
 
