@@ -1,10 +1,11 @@
 // Stand-in for the host's Evvinor.Common and Evvinor.MVVM assemblies: media information read
-// from the file system (no codec probing), the view model base and the relay command.
+// from the file system and by TagLib#, the view model base and the relay command.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Evvinor.Common.Metadata;
@@ -38,8 +39,7 @@ namespace Evvinor.Common.Multimedia
 	{
 		public EvvinorMediaInfo(string filePath)
 		{
-			var info = new FileInfo(filePath);
-			if (!info.Exists)
+			if (string.IsNullOrEmpty(filePath) || !new FileInfo(filePath).Exists)
 			{
 				throw new MediaInfoException(MediaInfoException.ErrorCause.FileNotFound, filePath);
 			}
@@ -50,7 +50,10 @@ namespace Evvinor.Common.Multimedia
 	{
 		public VideoInfo(string filePath)
 		{
+			this.FilePath = filePath;
 		}
+
+		internal string FilePath { get; private set; }
 
 		public string AudioCodec { get; set; }
 	}
@@ -58,11 +61,44 @@ namespace Evvinor.Common.Multimedia
 	public class MediaFileInfo
 	{
 		/// <summary>
-		/// Codecs are not probed: the audio codec is left blank.
+		/// The audio codec TagLib# reads from the file; blank when it cannot read it.
 		/// </summary>
 		public void GetVideoInfo(ref VideoInfo videoInfo)
 		{
-			videoInfo.AudioCodec = string.Empty;
+			var media = MediaValues.Read(videoInfo.FilePath);
+			videoInfo.AudioCodec = (media == null ? null : MediaValues.Codec<TagLib.IAudioCodec>(media)) ?? string.Empty;
+		}
+	}
+
+	/// <summary>
+	/// A file's media values as TagLib# reads them.
+	/// </summary>
+	internal static class MediaValues
+	{
+		/// <summary>
+		/// The file's length, picture size and codecs; null when TagLib# cannot read the file.
+		/// </summary>
+		public static TagLib.Properties Read(string filePath)
+		{
+			try
+			{
+				using (var file = TagLib.File.Create(filePath))
+				{
+					return file.Properties;
+				}
+			}
+			catch (Exception)
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// The description of the file's first codec of the kind, or null.
+		/// </summary>
+		public static string Codec<T>(TagLib.Properties media) where T : TagLib.ICodec
+		{
+			return media.Codecs.OfType<T>().Select(c => c.Description).FirstOrDefault();
 		}
 	}
 }

@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Evvinor.Common.Multimedia;
 using Evvinor.Interface.AllShare;
 using Evvinor.Interface.Database;
 using Evvinor.Interface.Framework;
@@ -87,6 +88,7 @@ namespace Evvinor.Host
 	{
 		private readonly IFileFormatManager fileFormatManager;
 		private readonly IPluginTree pluginTree;
+		private string source;
 
 		public PlayerControl(IFileFormatManager fileFormatManager, IPluginTree pluginTree)
 		{
@@ -109,7 +111,19 @@ namespace Evvinor.Host
 
 		public event Action<IPlayerControl, RepeatTypeEnum> RepeatTypeChanged;
 
-		public string Source { get; set; }
+		/// <summary>
+		/// The file played; Total is its length as TagLib# reads it.
+		/// </summary>
+		public string Source
+		{
+			get { return this.source; }
+			set
+			{
+				this.source = value;
+				var media = value == null ? null : MediaValues.Read(value);
+				this.Total = media == null ? TimeSpan.Zero : media.Duration;
+			}
+		}
 
 		public PlayStates CurrentPlayState { get; private set; }
 
@@ -148,7 +162,7 @@ namespace Evvinor.Host
 
 		public TimeSpan Current { get; private set; }
 
-		public TimeSpan Total { get; set; }
+		public TimeSpan Total { get; private set; }
 
 		public void Play()
 		{

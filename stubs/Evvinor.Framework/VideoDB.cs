@@ -1,10 +1,12 @@
 // Stand-in for the host's media database: in-memory tables of the library's videos, its playlists
-// and their items. Values are read from the file system; media values it cannot read stay blank.
+// and their items. Values are read from the file system, media values by TagLib#; media values it
+// cannot read stay blank.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using Evvinor.Common.Multimedia;
 using Evvinor.Interface.Database;
 using Evvinor.Interface.Multimedia;
 
@@ -85,6 +87,19 @@ namespace Evvinor.Host
 			row["PlayState"] = 0L;
 			row["PlayCount"] = 0L;
 			row["ImportDate"] = DateTime.Now;
+			var media = MediaValues.Read(info.FullName);
+			if (media != null)
+			{
+				var length = media.Duration;
+				row["PlayLength"] = (long)length.TotalSeconds;
+				row["PlayingTime"] = string.Format("{0:00}:{1:00}:{2:00}", (int)length.TotalHours, length.Minutes, length.Seconds);
+				row["Width"] = media.VideoWidth;
+				row["Height"] = media.VideoHeight;
+				row["Resolution"] = media.VideoWidth + "x" + media.VideoHeight;
+				row["VCodec"] = (object)MediaValues.Codec<TagLib.IVideoCodec>(media) ?? DBNull.Value;
+				row["ACodec"] = (object)MediaValues.Codec<TagLib.IAudioCodec>(media) ?? DBNull.Value;
+			}
+
 			this.contents.Rows.Add(row);
 			return true;
 		}
