@@ -50,6 +50,16 @@ namespace VideoManager.Tests
 				Assert.Equal("640x480", job.Value.VideoRequestParameter.Resolution);
 				Assert.Equal(rows.Folder, host.VideoEncoder.OutputPath);
 				Assert.True(host.VideoEncoder.IsStarted);
+
+				var device = new VideoConverterVM(rows.All, host);
+				device.SelectedModel = "TV";
+				device.ConvertCommand_Execute(null);
+
+				var profile = host.VideoEncoder.Jobs.Last().Value.VideoRequestParameter;
+				Assert.Equal(2, host.VideoEncoder.Jobs.Count);
+				Assert.True(profile.UsingProfile);
+				Assert.Equal("TV", profile.ModelName);
+				Assert.Null(profile.Resolution);
 			}
 		}
 	}
