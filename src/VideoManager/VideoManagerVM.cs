@@ -2411,12 +2411,12 @@ namespace Evvinor.Plugin.VideoManager
 				return;
 
 			DataRowView playItem = null;
-			// With duplicate paths the last match wins. The row index is used as the DefaultView
-			// index, so this assumes the view is unsorted and unfiltered.
-			foreach (DataRow dr in this.ItemsTable.Rows)
+			// With duplicate paths the last match wins. The row is looked up in the DefaultView,
+			// so the list's sort and filter are taken as they are.
+			foreach (DataRowView dr in this.ItemsTable.DefaultView)
 			{
 				if (dr["FilePath"].ToString() == filePath)
-					playItem = this.ItemsTable.DefaultView[this.ItemsTable.Rows.IndexOf(dr)];
+					playItem = dr;
 			}
 			ActionResponse result = new ActionResponse();
 			if (playItem == null)
