@@ -57,6 +57,7 @@ namespace Evvinor.Plugin.ContentsManagerLib
 			}
 
 			plugin.PluginHost.TaskCompleted += this.TaskProvider_Completed;
+			plugin.PluginHost.TaskAborted += this.TaskProvider_Aborted;
 		}
 
 		#region Properties
@@ -547,8 +548,12 @@ namespace Evvinor.Plugin.ContentsManagerLib
 			this.EndBatTest(new ActionResponse());
 		}
 
+		/// <summary>
+		/// An aborted task, whose source file is missing, ends a pending automated test action.
+		/// </summary>
 		public virtual void TaskProvider_Aborted(ITaskProvider obj)
 		{
+			this.EndBatTest(new ActionResponse(), BATErrorCode.FILE_NOT_FOUND);
 		}
 
 		public virtual void DeleteVMInstance()
@@ -559,6 +564,7 @@ namespace Evvinor.Plugin.ContentsManagerLib
 			}
 
 			this.Plugin.PluginHost.TaskCompleted -= this.TaskProvider_Completed;
+			this.Plugin.PluginHost.TaskAborted -= this.TaskProvider_Aborted;
 
 			this.SelectedItems = new ArrayList();
 			this.selectedItem = null;

@@ -42,9 +42,18 @@ namespace Evvinor.Host
 					this.TaskCompleted(task);
 				}
 			};
+			this.VideoEncoder.Aborted += (task) =>
+			{
+				if (this.TaskAborted != null)
+				{
+					this.TaskAborted(task);
+				}
+			};
 		}
 
 		public event Action<ITaskProvider> TaskCompleted;
+
+		public event Action<ITaskProvider> TaskAborted;
 
 		public IPlayerControl Player { get; private set; }
 
@@ -507,11 +516,16 @@ namespace Evvinor.Host
 
 	/// <summary>
 	/// Keeps the files it was given with their parameters; nothing is transcoded, so a started
-	/// encoding completes at once.
+	/// encoding completes at once, or aborts when the source of a job given since the last start
+	/// is missing.
 	/// </summary>
 	public class VideoEncoder : IVideoEncoder, ITaskProvider
 	{
+		private int startedJobs;
+
 		public event Action<ITaskProvider> Completed;
+
+		public event Action<ITaskProvider> Aborted;
 
 		public VideoEncoder()
 		{
@@ -532,9 +546,12 @@ namespace Evvinor.Host
 		public void StartEncodingMedia()
 		{
 			this.IsStarted = true;
-			if (this.Completed != null)
+			var isSourceMissing = this.Jobs.Skip(this.startedJobs).Any(job => !File.Exists(job.Key));
+			this.startedJobs = this.Jobs.Count;
+			var ended = isSourceMissing ? this.Aborted : this.Completed;
+			if (ended != null)
 			{
-				this.Completed(this);
+				ended(this);
 			}
 		}
 	}

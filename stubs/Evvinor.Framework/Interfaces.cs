@@ -64,6 +64,11 @@ namespace Evvinor.Interface.Framework
 		/// </summary>
 		event Action<ITaskProvider> TaskCompleted;
 
+		/// <summary>
+		/// Raised when a task of the host, such as an encoding, was aborted.
+		/// </summary>
+		event Action<ITaskProvider> TaskAborted;
+
 		object GetMediaEncodeManagerByEncodingParam(VideoRequestParameter encodingParam);
 	}
 
