@@ -335,7 +335,7 @@ namespace Evvinor.Plugin.ContentsManagerLib
 				{
 					foreach (DataRow row in this.PlaylistTable.Rows)
 					{
-						if (Equals(row["ContentsType"], this.MyContentsType)
+						if (Convert.ToInt32(row["ContentsType"]) == (int)this.MyContentsType
 							&& !this.PlaylistFramework.PlaylistList.Any(p => p.Name == (string)row["Name"]))
 						{
 							this.PlaylistFramework.PlaylistList.Add(new PluginPlaylist((string)row["Name"], (bool)row["IsSmart"]));

@@ -1,6 +1,6 @@
 // Stand-in for the host's media database: in-memory tables of the library's videos, its playlists
-// and their items. Values are read from the file system, media values by TagLib#; media values it
-// cannot read stay blank.
+// and their items, which the example keeps in a file between starts. Values are read from the
+// file system, media values by TagLib#; media values it cannot read stay blank.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -17,6 +17,7 @@ namespace Evvinor.Host
 		private readonly DataTable contents = new DataTable("Contents");
 		private readonly DataTable playlists = new DataTable("Playlist");
 		private readonly DataTable playlistItems = new DataTable("PlaylistItems");
+		private readonly DataSet tables = new DataSet("VideoDB");
 
 		public VideoDB()
 		{
@@ -52,6 +53,24 @@ namespace Evvinor.Host
 			this.playlistItems.Columns.Add("Name", typeof(string));
 			this.playlistItems.Columns.Add("FilePath", typeof(string));
 			this.playlistItems.PrimaryKey = new[] { this.playlistItems.Columns["Name"], this.playlistItems.Columns["FilePath"] };
+			this.tables.Tables.AddRange(new[] { this.contents, this.playlists, this.playlistItems });
+		}
+
+		/// <summary>
+		/// Reads the tables that Save wrote; without the file they stay empty.
+		/// </summary>
+		public void Load(string filePath)
+		{
+			if (File.Exists(filePath))
+			{
+				this.tables.ReadXml(filePath, XmlReadMode.IgnoreSchema);
+			}
+		}
+
+		public void Save(string filePath)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(filePath));
+			this.tables.WriteXml(filePath);
 		}
 
 		public DataTable ContentsDataTable
