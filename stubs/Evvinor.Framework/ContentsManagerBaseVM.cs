@@ -927,11 +927,6 @@ namespace Evvinor.Plugin.ContentsManagerLib
 			newName = this.GetUniquePlaylistName(newName);
 			this.MyContentsDB.RenamePlaylist(playlist.Name, this.MyContentsType, newName);
 			playlist.Name = newName;
-			if (this.PlaylistFramework != null)
-			{
-				var index = this.PlaylistFramework.PlaylistList.IndexOf(playlist);
-				this.PlaylistFramework.PlaylistList[index] = playlist;
-			}
 		}
 
 		/// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the host's plug-in base (Evvinor.Interface.Framework.PluginBase) and playlist
 // entry: holds what the host gives a plug-in and records the result of an automated test action.
 using System;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -92,15 +93,33 @@ namespace Evvinor.Interface.Framework
 		}
 	}
 
-	public class PluginPlaylist : IPluginPlaylist
+	/// <summary>
+	/// A playlist entry of the host's list; it announces a new name.
+	/// </summary>
+	public class PluginPlaylist : IPluginPlaylist, INotifyPropertyChanged
 	{
+		private string name;
+
 		public PluginPlaylist(string name, bool isSmartPlaylist)
 		{
 			this.Name = name;
 			this.IsSmartPlaylist = isSmartPlaylist;
 		}
 
-		public string Name { get; set; }
+		public event PropertyChangedEventHandler PropertyChanged;
+
+		public string Name
+		{
+			get { return this.name; }
+			set
+			{
+				this.name = value;
+				if (this.PropertyChanged != null)
+				{
+					this.PropertyChanged(this, new PropertyChangedEventArgs("Name"));
+				}
+			}
+		}
 
 		public bool IsSmartPlaylist { get; private set; }
 
