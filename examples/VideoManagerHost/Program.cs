@@ -1,8 +1,12 @@
 using System;
+using System.IO;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
 using Evvinor.Host;
 using Evvinor.Interface.Framework;
+using Evvinor.UI.Controls;
 using GongSolutions.Wpf.DragDrop;
 
 namespace VideoManagerHost
@@ -20,13 +24,17 @@ namespace VideoManagerHost
 			var window = new Window { Title = "Video", Width = 1100, Height = 700 };
 			app.MainWindow = window;
 
+			// The host's DB keeps its data between starts: the stand-in reads and writes this file.
 			var host = new PluginHost();
+			var database = (VideoDB)host.VideoDB;
+			var databaseFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "VideoManagerHost", "VideoDB.xml");
+			database.Load(databaseFile);
 			var plugin = new Evvinor.Plugin.VideoManager.VideoManager(host);
 			((PluginTree)host.PluginTree).CurrentPlugin = plugin;
 			plugin.LoadPlugin();
 
 			var library = new Button { Content = plugin.PluginName, ContextMenu = plugin.ContextMenu };
-			var playlists = new ListBox { ItemsSource = plugin.PlaylistList };
+			var playlists = new ListBox { ItemsSource = plugin.PlaylistList, DisplayMemberPath = "Name" };
 			library.Click += (s, e) =>
 			{
 				playlists.SelectedItem = null;
@@ -49,16 +57,72 @@ namespace VideoManagerHost
 					: (selected.IsSmartPlaylist ? plugin.PluginMainVM.AutoPlaylistContextMenu : plugin.PluginMainVM.UserPlaylistContextMenu);
 			};
 
-			// Files dropped on the view are added; files dropped on a playlist go into it.
+			// Rows dragged out of the list carry the data the plug-in gives; over a playlist the
+			// plug-in tells the effect, and a drop hands it those rows or the file manager's files.
+			// Files dropped on the view are added; the host's frame gives the view its background.
+			object dragged = null;
+			((Control)plugin.MainView).Background = SystemColors.WindowBrush;
 			plugin.MainView.AllowDrop = true;
-			plugin.MainView.Drop += (s, e) => plugin.Drop(new DropInfo(e.Data));
+			plugin.MainView.Drop += (s, e) =>
+			{
+				if (dragged == null)
+				{
+					plugin.Drop(new DropInfo(e.Data));
+				}
+			};
+			Point? pressedAt = null;
+			plugin.MainView.PreviewMouseLeftButtonDown += (s, e) =>
+			{
+				var row = e.OriginalSource as DependencyObject;
+				while (row != null && !(row is MultiDragListViewItem))
+				{
+					row = VisualTreeHelper.GetParent(row);
+				}
+
+				pressedAt = row == null ? (Point?)null : e.GetPosition(plugin.MainView);
+			};
+			plugin.MainView.PreviewMouseMove += (s, e) =>
+			{
+				if (pressedAt == null || e.LeftButton != MouseButtonState.Pressed)
+				{
+					return;
+				}
+
+				var moved = e.GetPosition(plugin.MainView) - pressedAt.Value;
+				if (Math.Abs(moved.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(moved.Y) < SystemParameters.MinimumVerticalDragDistance)
+				{
+					return;
+				}
+
+				pressedAt = null;
+				var drag = new DragInfo(null);
+				plugin.OnStartDrag(drag, playlists.SelectedItem as IPluginPlaylist);
+				if (drag.Data != null)
+				{
+					dragged = drag.Data;
+					System.Windows.DragDrop.DoDragDrop(plugin.MainView, drag.Data, drag.Effects);
+					dragged = null;
+				}
+			};
 			playlists.AllowDrop = true;
+			playlists.DragOver += (s, e) =>
+			{
+				var item = ItemsControl.ContainerFromElement(playlists, (DependencyObject)e.OriginalSource) as ListBoxItem;
+				var drop = new DropInfo(dragged ?? e.Data);
+				if (item != null)
+				{
+					plugin.OnDragOver(drop, (IPluginPlaylist)item.Content);
+				}
+
+				e.Effects = drop.Effects;
+				e.Handled = true;
+			};
 			playlists.Drop += (s, e) =>
 			{
 				var item = ItemsControl.ContainerFromElement(playlists, (DependencyObject)e.OriginalSource) as ListBoxItem;
 				if (item != null)
 				{
-					plugin.OnDrop(new DropInfo(e.Data), (IPluginPlaylist)item.Content);
+					plugin.OnDrop(new DropInfo(dragged ?? e.Data), (IPluginPlaylist)item.Content);
 				}
 			};
 
@@ -85,7 +149,11 @@ namespace VideoManagerHost
 			window.Content = root;
 
 			window.Closing += (s, e) => e.Cancel = !plugin.IsReadyToClose();
-			window.Closed += (s, e) => plugin.Dispose();
+			window.Closed += (s, e) =>
+			{
+				plugin.Dispose();
+				database.Save(databaseFile);
+			};
 			app.Run(window);
 		}
 	}
