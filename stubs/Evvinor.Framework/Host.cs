@@ -35,25 +35,22 @@ namespace Evvinor.Host
 			this.PhotoDB = new VideoDB();
 			this.DeviceTransfer = new DeviceTransfer();
 			this.VideoEncoder = new VideoEncoder();
-			this.VideoEncoder.Completed += (task) =>
-			{
-				if (this.TaskCompleted != null)
-				{
-					this.TaskCompleted(task);
-				}
-			};
-			this.VideoEncoder.Aborted += (task) =>
-			{
-				if (this.TaskAborted != null)
-				{
-					this.TaskAborted(task);
-				}
-			};
 		}
 
-		public event Action<ITaskProvider> TaskCompleted;
+		/// <summary>
+		/// The host's tasks are the encoder's: its completion and abort are the host's.
+		/// </summary>
+		public event Action<ITaskProvider> TaskCompleted
+		{
+			add { this.VideoEncoder.Completed += value; }
+			remove { this.VideoEncoder.Completed -= value; }
+		}
 
-		public event Action<ITaskProvider> TaskAborted;
+		public event Action<ITaskProvider> TaskAborted
+		{
+			add { this.VideoEncoder.Aborted += value; }
+			remove { this.VideoEncoder.Aborted -= value; }
+		}
 
 		public IPlayerControl Player { get; private set; }
 
