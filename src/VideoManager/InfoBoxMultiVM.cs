@@ -62,9 +62,9 @@ namespace Evvinor.Plugin.VideoManager
             foreach (DataRowView FileRow in list)
             {
                 tempstring = GetFileType(FileRow);
-                // IndexOf on the joined string drops repeats, but an extension that is a substring
-                // of one already listed is dropped as well.
-                if (typestring.IndexOf(tempstring) == -1)
+                // Each extension is looked up with its separators, so only repeats are dropped; a
+                // name without an extension adds nothing.
+                if (tempstring != "" && (", " + typestring).IndexOf(", " + tempstring + ", ") == -1)
                 {
                     typestring = typestring + tempstring + ", ";
                 }
@@ -83,9 +83,8 @@ namespace Evvinor.Plugin.VideoManager
             PlayTime = GetDurationString(LongPlayTime);
             FileSize = FileSizeParser(LongFileSize.ToString());
 
-            // Cuts the trailing ", "; an empty selection leaves the string empty and Substring
-            // throws.
-            FileType = typestring.Substring(0, typestring.Length - 2);
+            // Cuts the trailing ", "; with no extension listed the type stays empty.
+            FileType = typestring.Length > 0 ? typestring.Substring(0, typestring.Length - 2) : typestring;
             //File type 뿌려주내.
         }
 
