@@ -34,11 +34,13 @@ namespace Evvinor.Plugin.VideoManager.Converters
         }
 
         /// <summary>
-        /// Returns the button's own parameter as the new grouping; if the cast fails, None is sent
-        /// back.
+        /// A button being checked returns its own parameter as the new grouping; if the cast
+        /// fails, None is sent back. A button being unchecked sends nothing back.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
+            if (value is bool && !(bool)value)
+                return Binding.DoNothing;
             VideoGroupingKind kind = VideoGroupingKind.None;
             try
             {
