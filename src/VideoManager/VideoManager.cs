@@ -253,12 +253,13 @@ namespace Evvinor.Plugin.VideoManager
             // null.
             if (Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader != null)
             {
-                // Both lists are cleared and refilled together, so index i in the header list
-                // always matches index i in the width list.
-                Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeaderSize.Clear();
-                Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Clear();
+                // Both lists are cleared and refilled together from the live columns, so index i
+                // in the header list always matches index i in the width list; with no view the
+                // stored lists are kept.
                 if (VideoManagerView.view != null)
                 {                                       
+                    Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeaderSize.Clear();
+                    Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Clear();
                     foreach (var item in VideoManagerView.view.Columns)
                     {                                                
                         // Columns without a header are skipped in both lists, keeping them
