@@ -410,6 +410,9 @@ namespace Evvinor.Plugin.VideoManager
 
 		private void VideoManagerView_Loaded(object sender, RoutedEventArgs e)
 		{
+			// Unload clears the shared grid view, so a view loaded again takes it back here.
+			if (view == null)
+				view = FindResource("ui_lsvGridView") as GridView;
 			AddEventHandler();
 
 			VideoManagerVM vmvm = this.DataContext as VideoManagerVM;
@@ -421,6 +424,7 @@ namespace Evvinor.Plugin.VideoManager
 
 		private void VideoManagerView_UnLoaded(object sender, RoutedEventArgs e)
 		{
+			RemoveEventHandler();
 			view = null;
 			MultiDragListViewItem.CurrentItem = null;
 			if (groupCheckBoxList != null)
@@ -1396,15 +1400,14 @@ namespace Evvinor.Plugin.VideoManager
 
 		private void ui_lsvVideoList_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			// Until a group checkbox has been realised, this handler returns before pushing the
-			// selection to the view model.
-			if (groupCheckBoxList == null)
-				return;
 			VideoManagerVM vmvm = this.DataContext as VideoManagerVM;
 			if (vmvm != null)
 			{
 				vmvm.SelectedItems = ui_lsvVideoList.SelectedItems;
 			}
+			// The group checkboxes below exist only once a grouped view has realised them.
+			if (groupCheckBoxList == null)
+				return;
 
 			if (ui_lsvVideoList.SelectedItems != null)
 			{
