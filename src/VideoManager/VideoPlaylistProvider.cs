@@ -94,17 +94,19 @@ namespace Evvinor.Plugin.VideoManager
                     {
                         try
                         {
-                            // The stream is not closed here, because BitmapImage reads
-                            // StreamSource during EndInit; FileShare.Read lets other readers open
-                            // the file at the same time.
-                            System.IO.Stream srm = new FileStream(thumbnailSource,FileMode.Open,FileAccess.Read,FileShare.Read);
-                            b = new BitmapImage();
-                            b.BeginInit();                            
-                            b.StreamSource = srm;
-                            b.EndInit();
+                            // OnLoad makes EndInit read the whole stream, so the file is closed
+                            // right after; FileShare.Read lets other readers open it meanwhile.
+                            using (System.IO.Stream srm = new FileStream(thumbnailSource,FileMode.Open,FileAccess.Read,FileShare.Read))
+                            {
+                                b = new BitmapImage();
+                                b.BeginInit();                            
+                                b.CacheOption = BitmapCacheOption.OnLoad;
+                                b.StreamSource = srm;
+                                b.EndInit();
+                            }
                         }
                         catch {
-                            //do nothing
+                            b = null;
                         }
                     }
                        
