@@ -189,12 +189,11 @@ namespace Evvinor.Plugin.VideoManager
 					this.bShowDuplicated = value;
 					if (this.bShowDuplicated)
 					{
-						// Marks that UnloadPlugin runs because of the plugin switch made just
-						// below. It tells UnloadPlugin to keep the duplicate state.
-						bGotoPluginAtDupllicate = true;
-
 						if (base.SelectedPlaylist != null)
 						{
+							// Marks that UnloadPlugin runs because of the plugin switch made just
+							// below. It tells UnloadPlugin to keep the duplicate state.
+							bGotoPluginAtDupllicate = true;
 							base.Plugin.PluginHost.PluginTree.GotoPlugin(base.Plugin);
 							base.SelectedPlaylist = null;
 						}
@@ -1562,16 +1561,17 @@ namespace Evvinor.Plugin.VideoManager
 				thumbnailImage.StreamSource = ms;
 				thumbnailImage.EndInit();
 
-				FileStream thumbnailStream = new FileStream(thumbnailPath, FileMode.Create);
-				JpegBitmapEncoder jpegEncoder = new JpegBitmapEncoder()
+				using (FileStream thumbnailStream = new FileStream(thumbnailPath, FileMode.Create))
 				{
-					QualityLevel = 100,
-					Frames = { BitmapFrame.Create(thumbnailImage) }
-				};
+					JpegBitmapEncoder jpegEncoder = new JpegBitmapEncoder()
+					{
+						QualityLevel = 100,
+						Frames = { BitmapFrame.Create(thumbnailImage) }
+					};
 
-				jpegEncoder.Save(thumbnailStream);
+					jpegEncoder.Save(thumbnailStream);
+				}
 
-				thumbnailStream.Close();
 				ms.Close();
 				ms = null;
 
@@ -1766,8 +1766,6 @@ namespace Evvinor.Plugin.VideoManager
 				}
 			}
 
-			this.ShowDuplicated = false;
-
 			base.UnloadPlugin(); // Set Related Plugin Global Menu.
 
 			// On an unload caused by showing duplicates, the flag is consumed once and the
@@ -1781,7 +1779,7 @@ namespace Evvinor.Plugin.VideoManager
 			{
 				if (this.bShowDuplicated == true)
 				{
-					this.bShowDuplicated = false;
+					this.ShowDuplicated = false;
 					base.ItemsTable = base.MyContentsDB.ContentsDataTable;
 				}
 			}
@@ -2353,9 +2351,10 @@ namespace Evvinor.Plugin.VideoManager
 
 				// When Source file's codec is unknown one, wait to find codec info.
 				EvvinorMediaInfo evvinorMediaInfo = null;
-				// Keeps retrying every 2 seconds while the codec is reported unsupported, blocking
-				// the UI thread. Any other MediaInfoException leaves evvinorMediaInfo null.
-				while (true)
+				// Tries up to five times, 2 seconds apart, while the codec is reported unsupported,
+				// blocking the UI thread meanwhile. After that, or on any other MediaInfoException,
+				// evvinorMediaInfo stays null.
+				for (int tries = 0; tries < 5; tries++)
 				{
 					try
 					{
