@@ -62,7 +62,9 @@ namespace Evvinor.Plugin.VideoManager
 
 			set
 			{
-				long.TryParse(value, out _fileSize);
+				long fileSize;
+				if (long.TryParse(value, out fileSize))
+					_fileSize = fileSize;
 			}
 		}
 

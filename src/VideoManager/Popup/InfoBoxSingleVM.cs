@@ -119,8 +119,8 @@ namespace Evvinor.Plugin.VideoManager.Popup
 
             FileFullPath = _mediaData["FilePath"].ToString();
             FileName = System.IO.Path.GetFileNameWithoutExtension(FileFullPath);
-            // Folder part without the trailing separator; LastIndexOf finds the name even if it
-            // also appears earlier in the path.
+            // Folder part without the trailing separator; LastIndexOf finds the name and extension
+            // even if they also appear earlier in the path.
             FilePath = FilePathParser(FileFullPath , FileName);
             FileExtention = Path.GetExtension(FileFullPath);
             EMediaType mediatype = _pluginHost.FileFormatManager.RetrieveFileMediaType(FileFullPath);
@@ -150,7 +150,7 @@ namespace Evvinor.Plugin.VideoManager.Popup
         {
             // pathpos - 1 drops the separator before the name; a path with no folder would make
             // the length negative and throw.
-            int pathpos = filepath.LastIndexOf(filename);
+            int pathpos = filepath.LastIndexOf(filename + Path.GetExtension(filepath));
             return filepath.Substring(0, pathpos - 1);
         }
 
