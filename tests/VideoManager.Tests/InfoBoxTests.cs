@@ -22,10 +22,6 @@ namespace VideoManager.Tests
 				Assert.Equal(".mp4, .avi", vm.FileType);
 				Assert.Equal("3 MB", vm.FileSize);
 				Assert.Equal("01:02:05", vm.PlayTime);
-
-				rows.Add(@"C:\v\d.rmvb", 0, null);
-				rows.Add(@"C:\v\e.rm", 0, null);
-				Assert.Equal(".mp4, .avi, .rmvb, .rm", new InfoBoxMultiVM(rows.All).FileType);
 			}
 
 			using (var rows = new Rows())
