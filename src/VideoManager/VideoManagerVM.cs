@@ -319,57 +319,55 @@ namespace Evvinor.Plugin.VideoManager
 		{
 			base.Plugin.ContextMenu.Visibility = Visibility.Visible;
 
-			var item1 = new MenuItem();
-			item1.Header = Res.MNU_NewVideoPlaylist;// "New video playlist";
-			item1.Command = base.AddPlaylistCommand;
-			base.Plugin.ContextMenu.Items.Add(item1);
+			var newPlaylistItem = new MenuItem();
+			newPlaylistItem.Header = Res.MNU_NewVideoPlaylist;// "New video playlist";
+			newPlaylistItem.Command = base.AddPlaylistCommand;
+			base.Plugin.ContextMenu.Items.Add(newPlaylistItem);
 
-			var item2 = new MenuItem();
-			item2 = new MenuItem();
-			item2.Header = Res.MNU_Delete;//"Delete";
-			item2.Command = base.DeletePlaylistCommand;
-			item2.CommandParameter = item2;
-			var item3 = new MenuItem();
-			item3 = new MenuItem();
-			item3.Header = Res.MNU_EditName;//"Edit Name";
-			item3.Command = base.RenamePlaylistCommand;
-			item3.CommandParameter = item3;
-			var separatorellipse1 = new Separator();
-			var item4 = new MenuItem();
-			item4.Header = Res.MNU_TransferDevice;// "Transfer to Device";
-			item4.Command = base.TransferToDeviceMenuSelectByPlaylistCommand;
-			item4.CommandParameter = item4;
+			var deleteUserPlaylistItem = new MenuItem();
+			deleteUserPlaylistItem.Header = Res.MNU_Delete;//"Delete";
+			deleteUserPlaylistItem.Command = base.DeletePlaylistCommand;
+			deleteUserPlaylistItem.CommandParameter = deleteUserPlaylistItem;
+			var renameUserPlaylistItem = new MenuItem();
+			renameUserPlaylistItem.Header = Res.MNU_EditName;//"Edit Name";
+			renameUserPlaylistItem.Command = base.RenamePlaylistCommand;
+			renameUserPlaylistItem.CommandParameter = renameUserPlaylistItem;
+			var userPlaylistSeparator = new Separator();
+			var transferUserPlaylistItem = new MenuItem();
+			transferUserPlaylistItem.Header = Res.MNU_TransferDevice;// "Transfer to Device";
+			transferUserPlaylistItem.Command = base.TransferToDeviceMenuSelectByPlaylistCommand;
+			transferUserPlaylistItem.CommandParameter = transferUserPlaylistItem;
 
-			base.UserPlaylistContextMenu.Items.Add(item2);
-			base.UserPlaylistContextMenu.Items.Add(item3);
-			base.UserPlaylistContextMenu.Items.Add(separatorellipse1);
-			base.UserPlaylistContextMenu.Items.Add(item4);
+			base.UserPlaylistContextMenu.Items.Add(deleteUserPlaylistItem);
+			base.UserPlaylistContextMenu.Items.Add(renameUserPlaylistItem);
+			base.UserPlaylistContextMenu.Items.Add(userPlaylistSeparator);
+			base.UserPlaylistContextMenu.Items.Add(transferUserPlaylistItem);
 
-			var item5 = new MenuItem();
-			item5.Header = Res.MNU_Edit;//"Edit";
-			item5.Command = base.EditSmartPlayListCommand;
-			item5.CommandParameter = item5;
+			var editAutoPlaylistItem = new MenuItem();
+			editAutoPlaylistItem.Header = Res.MNU_Edit;//"Edit";
+			editAutoPlaylistItem.Command = base.EditSmartPlayListCommand;
+			editAutoPlaylistItem.CommandParameter = editAutoPlaylistItem;
 
-			var item7 = new MenuItem();
-			item7.Header = Res.MNU_Delete;//"Delete";
-			item7.Command = base.DeletePlaylistCommand;
-			item7.CommandParameter = item7;
-			var item8 = new MenuItem();
-			item8.Header = Res.MNU_EditName;//"Edit Name";
-			item8.Command = base.RenamePlaylistCommand;
-			item8.CommandParameter = item8;
-			var item9 = new MenuItem();
-			item9.Header = Res.MNU_TransferDevice;// "Transfer to Device";
-			item9.Command = base.TransferToDeviceMenuSelectByPlaylistCommand;
-			item9.CommandParameter = item9;
+			var deleteAutoPlaylistItem = new MenuItem();
+			deleteAutoPlaylistItem.Header = Res.MNU_Delete;//"Delete";
+			deleteAutoPlaylistItem.Command = base.DeletePlaylistCommand;
+			deleteAutoPlaylistItem.CommandParameter = deleteAutoPlaylistItem;
+			var renameAutoPlaylistItem = new MenuItem();
+			renameAutoPlaylistItem.Header = Res.MNU_EditName;//"Edit Name";
+			renameAutoPlaylistItem.Command = base.RenamePlaylistCommand;
+			renameAutoPlaylistItem.CommandParameter = renameAutoPlaylistItem;
+			var transferAutoPlaylistItem = new MenuItem();
+			transferAutoPlaylistItem.Header = Res.MNU_TransferDevice;// "Transfer to Device";
+			transferAutoPlaylistItem.Command = base.TransferToDeviceMenuSelectByPlaylistCommand;
+			transferAutoPlaylistItem.CommandParameter = transferAutoPlaylistItem;
 
-			var item10 = new Separator();
+			var autoPlaylistSeparator = new Separator();
 
-			base.AutoPlaylistContextMenu.Items.Add(item5);
-			base.AutoPlaylistContextMenu.Items.Add(item7);
-			base.AutoPlaylistContextMenu.Items.Add(item8);
-			base.AutoPlaylistContextMenu.Items.Add(item10);
-			base.AutoPlaylistContextMenu.Items.Add(item9);
+			base.AutoPlaylistContextMenu.Items.Add(editAutoPlaylistItem);
+			base.AutoPlaylistContextMenu.Items.Add(deleteAutoPlaylistItem);
+			base.AutoPlaylistContextMenu.Items.Add(renameAutoPlaylistItem);
+			base.AutoPlaylistContextMenu.Items.Add(autoPlaylistSeparator);
+			base.AutoPlaylistContextMenu.Items.Add(transferAutoPlaylistItem);
 		}
 
 		public override void OnPlaylistSelected(IPluginPlaylist playlist, bool isSelected)
@@ -1146,17 +1144,17 @@ namespace Evvinor.Plugin.VideoManager
 						var tempObject = mbEventArgs.OriginalSource as UIElement;
 						if (tempObject != null)
 						{
-							var mdlvItem = VisualTreeSearch.FindByParentType(tempObject as DependencyObject, typeof(MultiDragListViewItem)) as MultiDragListViewItem;
+							var mdlvItem = VisualTreeSearch.FindByParentType(tempObject, typeof(MultiDragListViewItem)) as MultiDragListViewItem;
 							if (mdlvItem == null)
 							{
 								return;
 							}
-							var objHeader = VisualTreeSearch.FindByParentType(tempObject as DependencyObject, typeof(GridViewColumnHeader)) as GridViewColumnHeader;
+							var objHeader = VisualTreeSearch.FindByParentType(tempObject, typeof(GridViewColumnHeader)) as GridViewColumnHeader;
 							if (objHeader != null)
 							{
 								return;
 							}
-							var objScrollBar = VisualTreeSearch.FindByParentType(tempObject as DependencyObject, typeof(ScrollBar)) as ScrollBar;
+							var objScrollBar = VisualTreeSearch.FindByParentType(tempObject, typeof(ScrollBar)) as ScrollBar;
 							if (objScrollBar != null)
 							{
 								return;
@@ -1393,7 +1391,7 @@ namespace Evvinor.Plugin.VideoManager
 					}
 				}
 
-				base.AddTagCommand_Execute((object)null);
+				base.AddTagCommand_Execute(null);
 
 				TagManagerView tagmanager = new TagManagerView();
 				string contents = ((base.MyContentsType == EContentsType.Photo) ?
@@ -2011,8 +2009,8 @@ namespace Evvinor.Plugin.VideoManager
 				return;
 
 			// only for playlist
-			if (((int)(this.Player.MediaType
-				& EMediaType.Audio) == (int)EMediaType.Audio)
+			if (((this.Player.MediaType
+				& EMediaType.Audio) == EMediaType.Audio)
 				&& base.Plugin.PluginHost.PluginTree.CurrentPlugin == this.Plugin)
 			{
 				this.Player.PlayListProvider = this.PlayListProvider;
@@ -2124,7 +2122,7 @@ namespace Evvinor.Plugin.VideoManager
 				// The PlayState column is read as a long. All rows are reset before only the
 				// playing row is marked as Play.
 				if (row != null
-					&& (long)row.Field<long>("PlayState") != 0)
+					&& row.Field<long>("PlayState") != 0)
 				{
 					this.ResetPlayState();
 					this.SetDataRowValue(playingSource,
@@ -2135,14 +2133,14 @@ namespace Evvinor.Plugin.VideoManager
 			}
 		}
 
-		private void PlayList_PrevItemPlayed(IPlayListControl arg1, string arg2)
+		private void PlayList_PrevItemPlayed(IPlayListControl playList, string filePath)
 		{
 			if (base.Plugin.PluginHost.PluginTree.CurrentPlugin == this.Plugin
 				&& this.Player.PlayListProvider.ToString() == this.PlayListProvider.ToString())
 			{
 				if (this.PlayListProvider != null)
 				{
-					RefreshPlayInfo(this.PlayListProvider.GetDataView(arg2));
+					RefreshPlayInfo(this.PlayListProvider.GetDataView(filePath));
 
 					if (base.Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice != null
 						&& !base.Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.IsDummy)
@@ -2154,14 +2152,14 @@ namespace Evvinor.Plugin.VideoManager
 			}
 		}
 
-		private void PlayList_NextItemPlayed(IPlayListControl arg1, string arg2)
+		private void PlayList_NextItemPlayed(IPlayListControl playList, string filePath)
 		{
 			if (base.Plugin.PluginHost.PluginTree.CurrentPlugin == this.Plugin
 				&& this.Player.PlayListProvider.ToString() == this.PlayListProvider.ToString())
 			{
 				if (this.PlayListProvider != null)
 				{
-					RefreshPlayInfo(this.PlayListProvider.GetDataView(arg2));
+					RefreshPlayInfo(this.PlayListProvider.GetDataView(filePath));
 
 					if (base.Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice != null
 						&& !base.Plugin.PluginHost.AllShareCenter.CurrentSelectedDevice.IsDummy)
@@ -2307,8 +2305,6 @@ namespace Evvinor.Plugin.VideoManager
 		{
 			if (base.Plugin == null || base.Plugin.PluginHost == null || base.Plugin.PluginHost.Player == null)
 				return;
-			var videoPlayControl = base.Plugin.PluginHost.Player.MediaType;
-
 			this.IsContentsViewMode = false;
 
 			// Dropping the provider forces it to be rebuilt on the next playlist selection.
