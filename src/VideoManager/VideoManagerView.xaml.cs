@@ -27,8 +27,6 @@ namespace Evvinor.Plugin.VideoManager
 		#region Properties & Fields
 
 		private SortableListView.SortMember ListSortType;
-		private double SavebrdTabAreaWidth;
-		private double SaveTabAreardbGridWidth;
 		private double EmptyArea;
 		private int currentHederindex;
 
@@ -195,7 +193,6 @@ namespace Evvinor.Plugin.VideoManager
 		}
 		public void SortupdateBack()
 		{
-			Action act = null;
 			// While the no-content panel is visible there is nothing to sort. The request is
 			// dropped and the flag cleared, so it does not stay pending.
 			if (pnl_NoVideoContent.Visibility == Visibility.Visible)
@@ -213,7 +210,7 @@ namespace Evvinor.Plugin.VideoManager
 			{
 				// The list-view sort is queued at Render priority so it runs after pending binding
 				// and layout work on the dispatcher, not inside the property callback.
-				Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Render, act ?? (act = delegate
+				Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Render, new Action(delegate
 				{
 					this.ui_lsvVideoList.Sort(this.ListSortType, this.ui_lsvVideoList);
 				}));
@@ -236,8 +233,6 @@ namespace Evvinor.Plugin.VideoManager
 		public Evvinor.UI.Util.GroupingTypeToYearConverter YearConverter { get { return _YearConverter; } }
 
 		public Evvinor.UI.Util.GroupingTypeToFolderConverter FolderConverter { get { return _FolderConverter; } }
-
-		private double Savescale_sliderWidth = 205;
 
 		private ViewType prevListViewKind = ViewType.Unknown;
 		public Evvinor.UI.Util.GroupingTypeToDayConverter _DayConverter = new GroupingTypeToDayConverter();
@@ -315,37 +310,37 @@ namespace Evvinor.Plugin.VideoManager
 
 			// These bindings have no Source, so they resolve against the DataContext. TwoWay lets
 			// the pulse flags be reset back into the view model.
-			var binding = new Binding("GroupingType");
-			binding.Mode = BindingMode.TwoWay;
-			this.SetBinding(GroupingTypeProperty, binding);
+			var groupingTypeBinding = new Binding("GroupingType");
+			groupingTypeBinding.Mode = BindingMode.TwoWay;
+			this.SetBinding(GroupingTypeProperty, groupingTypeBinding);
 
-			var binding1 = new Binding("SortType");
-			binding1.Mode = BindingMode.TwoWay;
-			this.SetBinding(SortTypeProperty, binding1);
+			var sortTypeBinding = new Binding("SortType");
+			sortTypeBinding.Mode = BindingMode.TwoWay;
+			this.SetBinding(SortTypeProperty, sortTypeBinding);
 
-			var thrd = new Binding("IsRefreshed");
-			thrd.Mode = BindingMode.TwoWay;
-			this.SetBinding(IsRefreshedProperty, thrd);
+			var refreshedBinding = new Binding("IsRefreshed");
+			refreshedBinding.Mode = BindingMode.TwoWay;
+			this.SetBinding(IsRefreshedProperty, refreshedBinding);
 
-			var vrfb = new Binding("IsNeedListViewRefresh");
-			vrfb.Mode = BindingMode.TwoWay;
-			this.SetBinding(IsNeedListViewRefreshProperty, vrfb);
+			var listViewRefreshBinding = new Binding("IsNeedListViewRefresh");
+			listViewRefreshBinding.Mode = BindingMode.TwoWay;
+			this.SetBinding(IsNeedListViewRefreshProperty, listViewRefreshBinding);
 
-			var sortb = new Binding("Sortupdate");
-			sortb.Mode = BindingMode.TwoWay;
-			this.SetBinding(SortupdateProperty, sortb);
+			var sortupdateBinding = new Binding("Sortupdate");
+			sortupdateBinding.Mode = BindingMode.TwoWay;
+			this.SetBinding(SortupdateProperty, sortupdateBinding);
 
-			var visb = new Binding("AddFilesViewVisibility");
-			visb.Mode = BindingMode.Default;
-			this.SetBinding(AddFilesViewVisibilityProperty, visb);
+			var addFilesViewBinding = new Binding("AddFilesViewVisibility");
+			addFilesViewBinding.Mode = BindingMode.Default;
+			this.SetBinding(AddFilesViewVisibilityProperty, addFilesViewBinding);
 
-			var vafb = new Binding("AddFileFinished");
-			vafb.Mode = BindingMode.TwoWay;
-			this.SetBinding(VideoAddFinishProperty, vafb);
+			var addFileFinishedBinding = new Binding("AddFileFinished");
+			addFileFinishedBinding.Mode = BindingMode.TwoWay;
+			this.SetBinding(VideoAddFinishProperty, addFileFinishedBinding);
 
-			var sdb = new Binding("ShowDuplicated");
-			sdb.Mode = BindingMode.TwoWay;
-			this.SetBinding(ShowDuplicatedProperty, sdb);
+			var showDuplicatedBinding = new Binding("ShowDuplicated");
+			showDuplicatedBinding.Mode = BindingMode.TwoWay;
+			this.SetBinding(ShowDuplicatedProperty, showDuplicatedBinding);
 
 			ListViewOverlayVirtualizerHelper.SetUpdater(ui_lsvVideoList, ItemsSourceUpdater.Instance);
 
@@ -1022,7 +1017,7 @@ namespace Evvinor.Plugin.VideoManager
 		private void ui_InitializeColumn(object sender, RoutedEventArgs e)
 		{
 			//컬럼 기본값
-			ui_autorow(new object(), new RoutedEventArgs());
+			ui_AutoFitColumns(new object(), new RoutedEventArgs());
 
 			Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeaderSize.Clear();
 			Evvinor.Plugin.Properties.Settings.Default.VideoColumnHeader.Clear();
@@ -1117,7 +1112,7 @@ namespace Evvinor.Plugin.VideoManager
 			}
 		}
 
-		private void ui_autorow(object sender, RoutedEventArgs e)
+		private void ui_AutoFitColumns(object sender, RoutedEventArgs e)
 		{
 			GridView currentView = (ui_lsvVideoList.View as GridView);
 
@@ -1526,10 +1521,9 @@ namespace Evvinor.Plugin.VideoManager
 				return;
 			}
 
-			KeyEventArgs keyargs = e;
-			if (keyargs != null)
+			if (e != null)
 			{
-				switch (keyargs.Key)
+				switch (e.Key)
 				{
 					case Key.Return:  //Enter Key
 						return;
