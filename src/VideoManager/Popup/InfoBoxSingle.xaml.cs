@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
@@ -24,7 +23,6 @@ namespace Evvinor.Plugin.VideoManager.Popup
 
         #region IPopupFrame members
 
-        [method: MethodImpl(MethodImplOptions.Synchronized)]
         public event UI.Dialogs.Close Closed;
 
         public void Close()
@@ -40,7 +38,6 @@ namespace Evvinor.Plugin.VideoManager.Popup
         /// </summary>
         public bool DialogResult { get; set; }
 
-        [method: MethodImpl(MethodImplOptions.Synchronized)]
         public event UI.Dialogs.SetTitle TitleChange;
 
         public void SetTitle(string title)

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
@@ -32,7 +31,6 @@ namespace Evvinor.Plugin.VideoManager.Popup
         /// <summary>
         /// Raised by Close so the hosting frame can remove the popup.
         /// </summary>
-        [method: MethodImpl(MethodImplOptions.Synchronized)]
         public event UI.Dialogs.Close Closed;
 
         /// <summary>
@@ -51,7 +49,6 @@ namespace Evvinor.Plugin.VideoManager.Popup
         /// </summary>
         public bool DialogResult { get; set; }
 
-        [method: MethodImpl(MethodImplOptions.Synchronized)]
         public event UI.Dialogs.SetTitle TitleChange;
 
         /// <summary>
