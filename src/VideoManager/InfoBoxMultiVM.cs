@@ -129,11 +129,11 @@ namespace Evvinor.Plugin.VideoManager
         /// </summary>
         private string GetFileType(System.Data.DataRowView data)
         {
-            string FilePath = data["FileName"].ToString();
+            string fileName = data["FileName"].ToString();
 
             try
             {
-                return Path.GetExtension(FilePath);
+                return Path.GetExtension(fileName);
             }
             catch
             {

@@ -345,8 +345,7 @@ namespace Evvinor.Plugin.VideoManager
                 }
                 else if (request.Action == BATTestAction.ContainsManage)
                 {
-                    string fileNames = request.Parameter.File;
-                    PluginMainVM.BATVideoConvert(fileNames, request.Parameter.Video, request.Parameter.LogFilePath);
+                    PluginMainVM.BATVideoConvert(request.Parameter.File, request.Parameter.Video, request.Parameter.LogFilePath);
                 }
                 // New list
                 else if (request.Action == BATTestAction.NewList)

@@ -13,7 +13,7 @@ namespace Evvinor.Plugin.VideoManager
     {
         private readonly string FilePathColumn = "FilePath";        
         private readonly string imageColumn = "Image";
-        private readonly string thumbnailPath = "ThumbnailPath";
+        private readonly string thumbnailPathColumn = "ThumbnailPath";
 
         public VideoPlaylistProvider(DataView dataView)
         {
@@ -87,7 +87,7 @@ namespace Evvinor.Plugin.VideoManager
                 if (temp != null)
                 {
                     byte[] imgbyte = temp[this.imageColumn] as byte[];
-                    string thumbnailSource = temp[this.thumbnailPath] as string;
+                    string thumbnailSource = temp[this.thumbnailPathColumn] as string;
                     if (imgbyte != null)
                        b = this.ByteToBitmapImage(imgbyte);                                                                        
                     else if (!string.IsNullOrEmpty(thumbnailSource))
