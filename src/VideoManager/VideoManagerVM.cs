@@ -1309,9 +1309,9 @@ namespace Evvinor.Plugin.VideoManager
 			base.EndBatTest(response);
 		}
 
-		private bool GetMediaType(EMediaType Type)
+		private bool IsVideoMediaType(EMediaType mediaType)
 		{
-			switch (Type)
+			switch (mediaType)
 			{
 				case EMediaType.ASF:
 				case EMediaType.AVI:
@@ -1337,7 +1337,7 @@ namespace Evvinor.Plugin.VideoManager
 		public override void AddTagCommand_Execute(object sender)
 		{
 			// No tag popup while this player is playing one of the listed video formats.
-			if (this.Player.CurrentPlayState == PlayStates.Play && GetMediaType(this.Player.MediaType))
+			if (this.Player.CurrentPlayState == PlayStates.Play && IsVideoMediaType(this.Player.MediaType))
 				return;
 			var ue = sender as MultiDragListView;
 			if (ue != null)
